@@ -8,6 +8,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using BatchEditOfficeProperties;
+using frmWellaro = BatchEditOfficeProperties.frmAdeia;
 
 namespace Core
 {
