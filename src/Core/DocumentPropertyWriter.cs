@@ -118,7 +118,7 @@ namespace Core
             }
             if (originalPath != string.Empty)
             {
-                if (BatchEditOfficeProperties.frmMain.Instance.chkKeepBackup.Checked)
+                if (BatchEditOfficeProperties.frmMain.Instance.chkKeepBackup.Checked && System.IO.File.Exists(originalPath))
                 {
                     string backupPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(originalPath), System.IO.Path.GetFileNameWithoutExtension(originalPath) + ".bak" + System.IO.Path.GetExtension(sourcePath));
                     System.IO.File.Move(originalPath, backupPath);
@@ -211,11 +211,11 @@ namespace Core
                 }
                 if (resetCustom)
                 {
-                    object collection = officeObject.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, null);
+                    object collection = officeObject.GetType().InvokeMember("CustomDocumentProperties", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, null);
                     object countValue = collection.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, collection, null);
                     for (int count = (int)countValue, i = 1; i <= count; i++)
                     {
-                        object property = officeObject.GetType().InvokeMember("Item", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, new object[] {
+                        object property = collection.GetType().InvokeMember("Item", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, collection, new object[] {
 						i
 					});
                         object typeValue = property.GetType().InvokeMember("Type", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, property, null);
@@ -252,11 +252,11 @@ namespace Core
                 }
                 if (deleteCustom)
                 {
-                    object collection = officeObject.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, null);
+                    object collection = officeObject.GetType().InvokeMember("CustomDocumentProperties", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, null);
                     object countValue = collection.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, collection, null);
                     for (int count = (int)countValue, i = 1; i <= count; i++)
                     {
-                        object property = officeObject.GetType().InvokeMember("Item", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, new object[] {
+                        object property = collection.GetType().InvokeMember("Item", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, collection, new object[] {
 						i
 					});
                         property.GetType().InvokeMember("Delete", System.Reflection.BindingFlags.InvokeMethod, null, property, null);
@@ -341,7 +341,7 @@ namespace Core
                         {
                             for (int index = 1; index <= customCount; index++)
                             {
-                                object property = officeObject.GetType().InvokeMember("Item", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, new object[] {
+                                object property = customProperties.GetType().InvokeMember("Item", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, customProperties, new object[] {
 								index
 							});
                                 object propertyName = property.GetType().InvokeMember("Name", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, property, null);
@@ -516,7 +516,7 @@ namespace Core
                 {
                     if (customIndex > customCount)
                         break;
-                    object property = officeObject.GetType().InvokeMember("Item", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, new object[] {
+                    object property = customObject.GetType().InvokeMember("Item", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, customObject, new object[] {
 					customIndex
 				});
                     object nameValue = property.GetType().InvokeMember("Name", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, property, null);
@@ -657,7 +657,7 @@ namespace Core
                     string rest = "";
                     if (formatEnd < result.Length - 1)
                     {
-                        rest = result.Substring(formatEnd, result.Length - formatEnd);
+                        rest = result.Substring(formatEnd + ("}%").Length);
                     }
                     result = result.Substring(0, start) + now.ToString(format) + rest;
                     continue;
@@ -698,7 +698,7 @@ namespace Core
                     break;
                 }
                 result = result.Substring(0, matches[i].Index + offset) + replacement + result.Substring(matches[i].Index + matches[i].Value.Length + offset);
-                offset += matches[i].Value.Length - template.Length;
+                offset += replacement.Length - matches[i].Value.Length;
             }
             return result;
         }
