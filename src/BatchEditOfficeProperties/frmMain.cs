@@ -82,6 +82,7 @@ namespace BatchEditOfficeProperties
             RecentItemsMenu.LoadAddFilesMenu();
             RecentItemsMenu.LoadAddFolderMenu();
             RecentItemsMenu.LoadImportListMenu();
+            dtcustom.Rows.Add();
 
             if (CommandLineProcessor.HasInputFiles)
             {
@@ -93,6 +94,15 @@ namespace BatchEditOfficeProperties
                         AddFolder(arg, "");
                 }
             }
+        }
+
+        /// <summary>
+        /// keeps a blank row last for the next property (the grid's own new row can't be edited under Mono)
+        /// </summary>
+        private void dgProperties_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            if (dtcustom.Rows[dtcustom.Rows.Count - 1]["Name"].ToString() != "")
+                dtcustom.Rows.Add();
         }
 
         private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
@@ -347,10 +357,13 @@ namespace BatchEditOfficeProperties
             // 
             this.dgProperties.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             this.dgProperties.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
+            this.dgProperties.AllowUserToAddRows = false;
+            this.dgProperties.EditMode = System.Windows.Forms.DataGridViewEditMode.EditOnEnter;
             this.dgProperties.Location = new System.Drawing.Point(12, 228);
             this.dgProperties.Name = "dgProperties";
             this.dgProperties.Size = new System.Drawing.Size(760, 170);
             this.dgProperties.TabIndex = 1;
+            this.dgProperties.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgProperties_CellEndEdit);
             // 
             // chkClearProperties
             // 
