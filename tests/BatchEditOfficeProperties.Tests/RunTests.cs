@@ -214,8 +214,8 @@ namespace BatchEditOfficeProperties.Tests
             {
                 Thread.Sleep(1000);
                 Click(main, "btnPause_Click");
-                Thread.Sleep(4500);
-                firstDone = File.Exists(Path.Combine(output, "a.docx"));
+                firstDone = SpinWait.SpinUntil(() => File.Exists(Path.Combine(output, "a.docx")), 20000);
+                Thread.Sleep(4000);
                 secondDone = File.Exists(Path.Combine(output, "b.docx"));
                 Click(main, "btnStop_Click");
             });

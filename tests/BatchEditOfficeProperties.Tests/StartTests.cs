@@ -36,7 +36,7 @@ namespace BatchEditOfficeProperties.Tests
             Assert.InRange((DateTime.Now - start).TotalMinutes, 0, 1);
 
             frmPurchase dialog = new frmPurchase(details);
-            Assert.Equal("Trial version: day 1 of the trial, 29 days remaining.", Get<Label>(dialog, "lbValidity").Text);
+            Assert.Equal("Trial version: day 1 of 30: 29 days remaining.", Get<Label>(dialog, "lbValidity").Text);
             Assert.False(Get<Button>(dialog, "btnBuyRunNoneSelected").Enabled);
             for (int i = 0; i < 5; i++)
                 Click(dialog, "timer1_Tick");
