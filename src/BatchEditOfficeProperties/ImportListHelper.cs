@@ -28,7 +28,7 @@ public class ImportListHelper {
                 using (StreamReader reader1 = new StreamReader(listfilepath, System.Text.Encoding.Default, true)) {
                     string text2 = null;
                     while ((text2 = reader1.ReadLine()) != null) {
-                        if (text2.StartsWith(Core.StringTable.ReadString(22239))) {
+                        if (text2.StartsWith(Core.StringTable.ReadString(22239)) || text2.Trim().Length == 0) {
                             continue;
                         }
                         string text3 = text2;
@@ -68,7 +68,7 @@ public class ImportListHelper {
                             ImportListHelper.SilentAddErr = (ImportListHelper.SilentAddErr + Core.StringDecoder.Decode(Core.StringTable.ReadString(22245)) + Core.StringTable.ReadString(13912) + text2 + Core.StringTable.ReadString(13912) + exception1.Message + Core.StringTable.ReadString(22304));
                         }
                         text2 = text3;
-                        Environment.CurrentDirectory = Path.GetDirectoryName(listfilepath);
+                        Environment.CurrentDirectory = Path.GetDirectoryName(Path.Combine(text1, listfilepath));
                         text2 = Path.GetFullPath(text2);
                         if (File.Exists(text2)) {
                             if (Core.OfficeFileHelper.IsOfficeFile(text2)) {
