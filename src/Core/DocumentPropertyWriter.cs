@@ -118,15 +118,16 @@ namespace Core
             }
             if (originalPath != string.Empty)
             {
-                if (BatchEditOfficeProperties.frmMain.Instance.chkKeepBackup.Checked && System.IO.File.Exists(originalPath))
+                if (BatchEditOfficeProperties.frmMain.Instance.chkKeepBackup.Checked)
                 {
-                    string backupPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(originalPath), System.IO.Path.GetFileNameWithoutExtension(originalPath) + ".bak" + System.IO.Path.GetExtension(sourcePath));
-                    System.IO.File.Move(originalPath, backupPath);
+                    string backupPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(sourcePath), System.IO.Path.GetFileNameWithoutExtension(sourcePath) + ".bak" + System.IO.Path.GetExtension(sourcePath));
+                    System.IO.File.Copy(sourcePath, backupPath, true);
                 }
             }
             try
             {
                 object officeObject = null;
+                object document = null;
                 if (FileTypeChecker.IsWordDocument(sourcePath))
                 {
                     string tempCopy = System.IO.Path.GetTempFileName() + System.IO.Path.GetExtension(sourcePath);
@@ -138,6 +139,7 @@ namespace Core
                     officeObject = activeDocument.GetType().InvokeMember("BuiltInDocumentProperties", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, activeDocument, new object[] {
 					tempCopy
 				});
+                    document = activeDocument;
                 }
                 else if (FileTypeChecker.IsExcelWorkbook(sourcePath))
                 {
@@ -146,6 +148,7 @@ namespace Core
                     officeObject = activeWorkbook.GetType().InvokeMember("BuiltinDocumentProperties", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, activeWorkbook, new object[] {
 					sourcePath
 				});
+                    document = activeWorkbook;
                 }
                 else if (FileTypeChecker.IsPowerPointPresentation(sourcePath))
                 {
@@ -154,6 +157,7 @@ namespace Core
                     officeObject = activePresentation.GetType().InvokeMember("BuiltInDocumentProperties", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, activePresentation, new object[] {
 					sourcePath
 				});
+                    document = activePresentation;
                 }
                 else
                 {
@@ -164,8 +168,7 @@ namespace Core
 
                 if (resetBuiltIn)
                 {
-                    object collection = officeObject.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, null);
-                    object countValue = collection.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, collection, null);
+                    object countValue = officeObject.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, null);
                     for (int count = (int)countValue, i = 1; i <= count; i++)
                     {
                         object property = officeObject.GetType().InvokeMember("Item", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, new object[] {
@@ -254,7 +257,7 @@ namespace Core
                 {
                     object collection = officeObject.GetType().InvokeMember("CustomDocumentProperties", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, null);
                     object countValue = collection.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, collection, null);
-                    for (int count = (int)countValue, i = 1; i <= count; i++)
+                    for (int count = (int)countValue, i = count; i >= 1; i--)
                     {
                         object property = collection.GetType().InvokeMember("Item", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, collection, new object[] {
 						i
@@ -275,13 +278,14 @@ namespace Core
                                 values.Add(BatchEditOfficeProperties.frmMain.Instance.dtcustom.Rows[row]["Name"].ToString(), resolved);
                                 types.Add(BatchEditOfficeProperties.frmMain.Instance.dtcustom.Rows[row]["Name"].ToString(), typeNumber);
                             }
-                            catch
+                            catch (System.Exception ex)
                             {
+                                BatchEditOfficeProperties.frmMain form = BatchEditOfficeProperties.frmMain.Instance;
+                                form.Err = form.Err + sourcePath + "\n" + form.dtcustom.Rows[row]["Name"].ToString() + ": " + ex.Message + "\n";
                             }
                         }
                     }
-                    object builtInObject = officeObject.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, null);
-                    object builtInCountValue = builtInObject.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, builtInObject, null);
+                    object builtInCountValue = officeObject.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, null);
                     int builtInCount = (int)builtInCountValue;
                     object customProperties = officeObject.GetType().InvokeMember("CustomDocumentProperties", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, null);
                     object customCountValue = customProperties.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, customProperties, null);
@@ -332,8 +336,10 @@ namespace Core
                                             break;
                                     }
                                 }
-                                catch
+                                catch (System.Exception ex)
                                 {
+                                    BatchEditOfficeProperties.frmMain form = BatchEditOfficeProperties.frmMain.Instance;
+                                    form.Err = form.Err + sourcePath + "\n" + name + ": " + ex.Message + "\n";
                                 }
                             }
                         }
@@ -379,8 +385,10 @@ namespace Core
                                                 break;
                                         }
                                     }
-                                    catch
+                                    catch (System.Exception ex)
                                     {
+                                        BatchEditOfficeProperties.frmMain form = BatchEditOfficeProperties.frmMain.Instance;
+                                        form.Err = form.Err + sourcePath + "\n" + name + ": " + ex.Message + "\n";
                                     }
                                 }
                             }
@@ -433,8 +441,10 @@ namespace Core
                                         break;
                                 }
                             }
-                            catch
+                            catch (System.Exception ex)
                             {
+                                BatchEditOfficeProperties.frmMain form = BatchEditOfficeProperties.frmMain.Instance;
+                                form.Err = form.Err + sourcePath + "\n" + name + ": " + ex.Message + "\n";
                             }
                         }
                     }
@@ -446,7 +456,7 @@ namespace Core
                     targetFile.Delete();
                 }
 
-                officeObject.GetType().InvokeMember("SaveAs", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.IgnoreReturn, null, officeObject, new object[] {
+                document.GetType().InvokeMember("SaveAs", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.IgnoreReturn, null, document, new object[] {
 				targetPath
 			});
 
@@ -473,8 +483,7 @@ namespace Core
         {
             string currentValue = "";
 
-            object builtInObject = officeObject.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, null);
-            object countValue = builtInObject.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, builtInObject, null);
+            object countValue = officeObject.GetType().InvokeMember("Count", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, officeObject, null);
             int builtInCount = (int)countValue;
             bool found = false;
             int index = 1;
@@ -546,7 +555,7 @@ namespace Core
             string directory = System.IO.Path.GetDirectoryName(filePath);
             System.IO.FileInfo fileInfo = new System.IO.FileInfo(filePath);
             string result = template;
-            result = result.Replace("{%FileCreated-Seconds%}", now.ToString("ss")).Replace("{%FileCreated-Minutes%}", now.ToString("mm")).Replace("{%FileCreated-Hours%}", now.ToString("HH")).Replace("{%FileCreated-Year%}", now.ToString("yyyy")).Replace("{%FileCreated-Month%}", now.ToString("MM")).Replace("{%FileCreated-Day%}", now.ToString("dd")).Replace("{%FileCreated-DateTime%}", now.ToString()).Replace("{%FileCreated-Time%}", now.ToShortTimeString()).Replace("{%FileCreated-Date%}", now.ToShortDateString()).Replace("{%FileAccessed-DateTime%}", fileInfo.LastAccessTime.ToString()).Replace("{%FileCreated-DateTime%}", fileInfo.CreationTime.ToString()).Replace("{%FileChanged-DateTime%}", fileInfo.LastWriteTime.ToString()).Replace("{%FilePathWithoutFilename%}", directory).Replace("{%ParentFolder%}", parentFolder).Replace("{%FilePath%}", fullPath).Replace("{%FilenameWithoutExtension%}", fileNameWithoutExtension).Replace("{%Filename%}", fileName).Replace("{%CustomData%}", currentValue);
+            result = result.Replace("{%FileCreated-Seconds%}", fileInfo.CreationTime.ToString("ss")).Replace("{%FileCreated-Minutes%}", fileInfo.CreationTime.ToString("mm")).Replace("{%FileCreated-Hours%}", fileInfo.CreationTime.ToString("HH")).Replace("{%FileCreated-Year%}", fileInfo.CreationTime.ToString("yyyy")).Replace("{%FileCreated-Month%}", fileInfo.CreationTime.ToString("MM")).Replace("{%FileCreated-Day%}", fileInfo.CreationTime.ToString("dd")).Replace("{%FileCreated-DateTime%}", fileInfo.CreationTime.ToString()).Replace("{%FileCreated-Time%}", fileInfo.CreationTime.ToShortTimeString()).Replace("{%FileCreated-Date%}", fileInfo.CreationTime.ToShortDateString()).Replace("{%FileAccessed-DateTime%}", fileInfo.LastAccessTime.ToString()).Replace("{%FileCreated-DateTime%}", fileInfo.CreationTime.ToString()).Replace("{%FileChanged-DateTime%}", fileInfo.LastWriteTime.ToString()).Replace("{%FilePathWithoutFilename%}", directory).Replace("{%ParentFolder%}", parentFolder).Replace("{%FilePath%}", fullPath).Replace("{%FilenameWithoutExtension%}", fileNameWithoutExtension).Replace("{%Filename%}", fileName).Replace("{%CustomData%}", currentValue);
             int position = 0;
             for (;;)
             {
@@ -566,7 +575,7 @@ namespace Core
                         string decodedPattern = TextLinks.Unescape(pattern);
                         string replaced = ReplaceMatches(currentValue, decodedPattern, replacementTemplate);
                         regexEnd += ("}%").Length;
-                        if (regexEnd + 1 < result.Length - 1)
+                        if (regexEnd < result.Length)
                         {
                             result = result.Substring(0, start) + replaced + result.Substring(regexEnd);
                         }
@@ -600,7 +609,7 @@ namespace Core
                         decodedPattern = decodedPattern.Replace("\\{", "{").Replace("\\}", "}");
                         string replaced = ReplaceMatches(currentValue, decodedPattern, replacementTemplate);
                         regexEnd += ("}%").Length;
-                        if (regexEnd + 1 < result.Length - 1)
+                        if (regexEnd < result.Length)
                         {
                             result = result.Substring(0, start) + replaced + result.Substring(regexEnd);
                         }
@@ -632,7 +641,7 @@ namespace Core
                         string replacementTemplate = result.Substring(regexStart, regexEnd - regexStart);
                         string replaced = ReplaceMatches(currentValue, pattern, replacementTemplate);
                         regexEnd += ("}%").Length;
-                        if (regexEnd + 1 < result.Length - 1)
+                        if (regexEnd < result.Length)
                         {
                             result = result.Substring(0, start) + replaced + result.Substring(regexEnd);
                         }

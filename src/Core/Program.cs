@@ -316,7 +316,7 @@ namespace Core
             {
                 if (AppState.Args[0].ToLower() != StringTable.ReadString(786) && AppState.Args[0].ToLower() != StringTable.ReadString(791) && AppState.Args[0].ToLower() != StringTable.ReadString(796) && AppState.Args[0].ToLower() != StringTable.ReadString(801))
                 {
-                    CommandLineProcessor.ShowUsageAndExit();
+                    CommandLineProcessor.ShowUsageAndExit(1);
                     System.Environment.Exit(1);
                     return;
                 }
@@ -337,11 +337,11 @@ namespace Core
             System.Environment.Exit(0);
         }
 
-        public static void ShowUsageAndExit()
+        public static void ShowUsageAndExit(int exitCode = 0)
         {
             string message = StringTable.ReadString(883);
             AppState.ShowMessage(message);
-            System.Environment.Exit(0);
+            System.Environment.Exit(exitCode);
         }
     }
     [AttributeUsage(AttributeTargets.Assembly)]

@@ -53,6 +53,10 @@ namespace Core
                     {
                         rk2.Close();
                     }
+                    if (rk1 != null)
+                    {
+                        rk1.Close();
+                    }
                 }
             }
             catch
@@ -69,7 +73,7 @@ namespace Core
         {
             RegistryKey rk1 = Registry.CurrentUser;
             
-            rk1 = rk1.OpenSubKey(StringTable.ReadString(39763));
+            rk1 = rk1.OpenSubKey(StringTable.ReadString(39763), true);
             RegistryKey rk2 = null;
 
             try
@@ -85,8 +89,8 @@ namespace Core
                     if (drk == null)
                     {
                         drk = rk2.CreateSubKey(RegistryLocation);
-                        drk.Close();
                     }
+                    drk.Close();
 
                     drk = rk2.OpenSubKey(RegistryLocation, true);
 
@@ -106,6 +110,10 @@ namespace Core
                 if (rk2 != null)
                 {
                     rk2.Close();
+                }
+                if (rk1 != null)
+                {
+                    rk1.Close();
                 }
             }
 
@@ -157,6 +165,10 @@ namespace Core
                     {
                         rk2.Close();
                     }
+                    if (rk1 != null)
+                    {
+                        rk1.Close();
+                    }
                 }
             }
             catch
@@ -205,6 +217,10 @@ namespace Core
                     {
                         rk2.Close();
                     }
+                    if (rk1 != null)
+                    {
+                        rk1.Close();
+                    }
                 }
             }
             catch
@@ -221,7 +237,7 @@ namespace Core
         {
             RegistryKey rk1 = Registry.LocalMachine;
 
-            rk1 = rk1.OpenSubKey(StringTable.ReadString(39763));
+            rk1 = rk1.OpenSubKey(StringTable.ReadString(39763), true);
             RegistryKey rk2 = null;
 
             try
@@ -237,8 +253,8 @@ namespace Core
                     if (drk == null)
                     {
                         drk = rk2.CreateSubKey(RegistryLocation);
-                        drk.Close();
                     }
+                    drk.Close();
 
                     drk = rk2.OpenSubKey(RegistryLocation, true);
 
@@ -258,6 +274,10 @@ namespace Core
                 if (rk2 != null)
                 {
                     rk2.Close();
+                }
+                if (rk1 != null)
+                {
+                    rk1.Close();
                 }
             }
             return true;

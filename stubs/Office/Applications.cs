@@ -1,5 +1,6 @@
 // Stand-in for Office: Word, Excel and PowerPoint as the program reaches them by late binding (CreateObject),
 // offering only the members it calls. The documents' properties are read and written by DocumentProperties.
+using Office;
 using System.Runtime.InteropServices;
 
 namespace Word
@@ -12,9 +13,9 @@ namespace Word
         public void Quit() { }
     }
 
-    public class Document
+    public class Document : OpenDocument
     {
-        public Office.DocumentProperties BuiltInDocumentProperties(string path) { return Office.DocumentProperties.Read(path); }
+        public DocumentProperties BuiltInDocumentProperties(string path) { return Properties = DocumentProperties.Read(path); }
     }
 }
 
@@ -28,9 +29,9 @@ namespace Excel
         public void Quit() { }
     }
 
-    public class Workbook
+    public class Workbook : OpenDocument
     {
-        public Office.DocumentProperties BuiltinDocumentProperties(string path) { return Office.DocumentProperties.Read(path); }
+        public DocumentProperties BuiltinDocumentProperties(string path) { return Properties = DocumentProperties.Read(path); }
     }
 }
 
@@ -44,8 +45,21 @@ namespace PowerPoint
         public void Quit() { }
     }
 
-    public class Presentation
+    public class Presentation : OpenDocument
     {
-        public Office.DocumentProperties BuiltInDocumentProperties(string path) { return Office.DocumentProperties.Read(path); }
+        public DocumentProperties BuiltInDocumentProperties(string path) { return Properties = DocumentProperties.Read(path); }
+    }
+}
+
+namespace Office
+{
+    /// <summary>
+    /// a document that an application has open: the file whose properties were read
+    /// </summary>
+    public class OpenDocument
+    {
+        protected DocumentProperties Properties;
+
+        public void SaveAs(string path) { Properties.SaveAs(path); }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Office: the built-in and custom document properties of an Office Open XML file,
-// read into memory with DocumentFormat.OpenXml and written, changed, by SaveAs.
+// read into memory with DocumentFormat.OpenXml and written, changed, by the document's SaveAs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,8 +16,6 @@ namespace Office
     public class DocumentProperties
     {
         private const string CustomFormatId = "{D5CDD505-2E9C-101B-9397-08002B2CF9AE}";
-        private static DocumentProperties last;
-
         private readonly byte[] content;
         private readonly string extension;
         private readonly List<DocumentProperty> builtIn = new List<DocumentProperty>();
@@ -46,44 +44,40 @@ namespace Office
                 {
                     foreach (CustomDocumentProperty property in part.Properties.Elements<CustomDocumentProperty>())
                     {
-                        CustomDocumentProperties.Items.Add(new DocumentProperty(property.Name, 0, ReadVariant(property.FirstChild)));
+                        CustomDocumentProperties.Add(property.Name, false, 0, ReadVariant(property.FirstChild));
                     }
                 }
             }
         }
 
         /// <summary>
-        /// the properties of the file at path, read into memory; SaveAs writes this file
+        /// the properties of the file at path, read into memory
         /// </summary>
         public static DocumentProperties Read(string path)
         {
             string extension = Path.GetExtension(path).ToLowerInvariant();
             if (!extension.EndsWith("x") && !extension.EndsWith("m"))
                 throw new NotSupportedException(path + ": an older binary Office file; this stand-in for Office reads Office Open XML files (.docx, .xlsx, .pptx) only.");
-            last = new DocumentProperties(File.ReadAllBytes(path), extension);
-            return last;
+            return new DocumentProperties(File.ReadAllBytes(path), extension);
         }
 
-        /// <summary>
-        /// an object whose Count is the number of built-in properties
-        /// </summary>
-        public object Count { get { return builtIn; } }
+        public int Count { get { return builtIn.Count; } }
 
         public DocumentProperty Item(int index) { return builtIn[index - 1]; }
 
         public CustomProperties CustomDocumentProperties { get; private set; }
 
         /// <summary>
-        /// writes the file last read, with its changed properties, to path
+        /// writes the file read, with its changed properties, to path
         /// </summary>
-        public static void SaveAs(string path)
+        internal void SaveAs(string path)
         {
             using (MemoryStream stream = new MemoryStream())
             {
-                stream.Write(last.content, 0, last.content.Length);
-                using (OpenXmlPackage package = last.OpenPackage(stream, true))
+                stream.Write(content, 0, content.Length);
+                using (OpenXmlPackage package = OpenPackage(stream, true))
                 {
-                    last.WriteTo(package);
+                    WriteTo(package);
                 }
                 File.WriteAllBytes(path, stream.ToArray());
             }
@@ -112,7 +106,7 @@ namespace Office
             p.Created = builtIn[8].Value == null ? (DateTime?)null : Convert.ToDateTime(builtIn[8].Value);
             p.Modified = builtIn[9].Value == null ? (DateTime?)null : Convert.ToDateTime(builtIn[9].Value);
 
-            List<DocumentProperty> custom = CustomDocumentProperties.Items.Where(c => !c.Deleted).ToList();
+            List<DocumentProperty> custom = CustomDocumentProperties.Items;
             CustomFilePropertiesPart part = package.GetPartsOfType<CustomFilePropertiesPart>().FirstOrDefault();
             if (part == null && custom.Count == 0)
                 return;
@@ -191,7 +185,7 @@ namespace Office
         public DocumentProperty Add(string name, bool linkToContent, int type, object value)
         {
             Items.RemoveAll(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase));
-            DocumentProperty property = new DocumentProperty(name, 0, value);
+            DocumentProperty property = new DocumentProperty(name, 0, value) { owner = Items };
             Items.Add(property);
             return property;
         }
@@ -203,6 +197,7 @@ namespace Office
     public class DocumentProperty
     {
         private readonly int builtInType;
+        internal List<DocumentProperty> owner;
 
         internal DocumentProperty(string name, int builtInType, object value)
         {
@@ -211,8 +206,6 @@ namespace Office
             Value = value;
         }
 
-        internal bool Deleted { get; private set; }
-
         public string Name { get; private set; }
 
         public object Value { get; set; }
@@ -220,9 +213,9 @@ namespace Office
         public int Type { get { return builtInType != 0 ? builtInType : TypeOf(Value); } }
 
         /// <summary>
-        /// drops the property when the file is saved
+        /// removes the property from its collection
         /// </summary>
-        public void Delete() { Deleted = true; }
+        public void Delete() { owner.Remove(this); }
 
         internal static int TypeOf(object value)
         {

@@ -95,28 +95,25 @@ namespace BatchEditOfficeProperties.Tests
         }
 
         [Fact]
-        public void OriginalLocationWritesAnEditedCopyBesideAndKeepBackupKeepsThePreviousOne()
+        public void OriginalLocationWritesAnEditedCopyBesideAndKeepBackupKeepsACopyOfTheSource()
         {
             string sheet = Create(folder, "a.xlsx");
             string edited = Path.Combine(folder, "a_edited.xlsx");
+            string backup = Path.Combine(folder, "a.bak.xlsx");
 
             frmMain main = NewMain(sheet);
-            main.chkKeepBackup.Checked = true;
             Run(main, "[Original Location]");
             Assert.Equal("", main.Err);
             Assert.Equal("new title", Read(edited)["Title"]);
             Assert.Equal("old title", Read(sheet)["Title"]);
+            Assert.False(File.Exists(backup));
 
+            main.chkKeepBackup.Checked = true;
             main.dtcustom.Rows[0]["Value"] = "second";
             Run(main, "[Original Location]");
+            Assert.Equal("", main.Err);
             Assert.Equal("second", Read(edited)["Title"]);
-            Assert.Equal("new title", Read(Path.Combine(folder, "a_edited.bak.xlsx"))["Title"]);
-
-            main.chkKeepBackup.Checked = false;
-            main.dtcustom.Rows[0]["Value"] = "third";
-            Run(main, "[Original Location]");
-            Assert.Equal("third", Read(edited)["Title"]);
-            Assert.Equal("new title", Read(Path.Combine(folder, "a_edited.bak.xlsx"))["Title"]);
+            Assert.Equal("old title", Read(backup)["Title"]);
         }
 
         [Fact]
@@ -147,6 +144,8 @@ namespace BatchEditOfficeProperties.Tests
         public void ValueTemplatesTakeTheFileTheDateAndTheCurrentValueThroughTheRegexForms()
         {
             string sheet = Create(folder, "report.xlsx", "old", "Code", "a1b2c3", "Tag", "x1y2", "Note", "n");
+            File.SetCreationTime(sheet, new DateTime(2001, 2, 3));
+            File.SetLastWriteTime(sheet, new DateTime(2001, 2, 3));
             frmMain main = NewMain(sheet);
             main.dtcustom.Rows[0]["Value"] = "{%Filename%}|{%FilenameWithoutExtension%}|{%ParentFolder%}|{%FilePathWithoutFilename%}";
             main.dtcustom.Rows.Add("Subject", "{%currentdatetime:yyyy}%!", 4);
@@ -162,7 +161,7 @@ namespace BatchEditOfficeProperties.Tests
             Assert.Equal(DateTime.Now.Year + "!", values["Subject"]);
             Assert.Equal("lpwstr:aXYbXYcXY", values["Code"]);
             Assert.Equal("lpwstr:xNyN", values["Tag"]);
-            Assert.Equal("lpwstr:n-" + DateTime.Now.Year, values["Note"]);
+            Assert.Equal("lpwstr:n-2001", values["Note"]);
         }
 
         [Fact]
