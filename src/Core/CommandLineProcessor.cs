@@ -274,7 +274,7 @@ namespace Core
         /// 
         /// decides between starting the gui and processing the COM parameters, sets batch accordingly
         /// </summary>
-        public static bool IsGuiMode  
+        public static bool IsBatchMode  
         {
             
             get

@@ -93,7 +93,7 @@ namespace Core
 
                 Boolean bStartGUI = CommandLineProcessor.ProcessArguments(args);
 
-                if (CommandLineProcessor.IsGuiMode)
+                if (CommandLineProcessor.IsBatchMode)
                 {
                     if (!AttachConsole(ATTACH_PARENT_PROCESS) && Marshal.GetLastWin32Error() == ERROR_ACCESS_DENIED)
                     {
