@@ -1,16 +1,7 @@
 namespace Core {
     using System;
-    using System.Resources;
-    using System.Runtime.CompilerServices;
-    using System.Runtime.Versioning;
-    using System.Runtime.Remoting;
     using System.Threading;
-    using System.Security;
-    using System.Security.Cryptography;
-    using System.Security.Permissions;
-    using System.Security.Principal;
     using System.Windows.Forms;
-    using Microsoft.Win32;
     
 internal class GlobalExceptionHandler {
     // Methods
@@ -21,8 +12,8 @@ internal class GlobalExceptionHandler {
         Application.ThreadException += new ThreadExceptionEventHandler(GlobalExceptionHandler.HandleApplicationException);
     }
     private static void HandleException (object sender, UnhandledExceptionEventArgs e) {
-        Exception exception1 = ((Exception)(e.ExceptionObject));
-        TextLinks.ShowMessage(StringDecoder.Decode(StringTable.ReadString(22484)), exception1.ToString());
+        Exception exception = (Exception)e.ExceptionObject;
+        TextLinks.ShowMessage(StringDecoder.Decode(StringTable.ReadString(22484)), exception.ToString());
     }
     private static void HandleApplicationException (object sender, ThreadExceptionEventArgs e) {
         TextLinks.ShowMessage(StringDecoder.Decode(StringTable.ReadString(22484)), e.Exception.ToString());
