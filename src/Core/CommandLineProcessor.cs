@@ -61,7 +61,7 @@ namespace Core
                         // hint: Windows starts the EXE with the extended shell argument "%1" whether or not the user included it
                         if (File.Exists(AppState.Args[i]))
                         {
-                            bool Success = frmMain.Instance.AddFile(AppState.Args[i], OutputDir);
+                            frmMain.Instance.AddFile(AppState.Args[i], OutputDir);
                             OutputDir = "";
                         }
                         else if (Directory.Exists(AppState.Args[i]))
@@ -96,7 +96,7 @@ namespace Core
                         {
 
                             string DIR = CommandLineProcessor.GetArgumentValue(AppState.Args[i]);
-                            int add = frmMain.Instance.cmbOutputDir.Items.Add(DIR);
+                            frmMain.Instance.cmbOutputDir.Items.Add(DIR);
                             frmMain.Instance.cmbOutputDir.SelectedIndex = frmMain.Instance.cmbOutputDir.Items.Count - 1;
                         }
                         else if (AppState.Args[i].ToLower().StartsWith(StringTable.ReadString(284)) ||
@@ -310,8 +310,6 @@ namespace Core
 
         public static void RunBatch()
         {
-            string o = "";
-            bool b = false;
             try
             {
                 if (AppState.Args[0].ToLower() != StringTable.ReadString(786) && AppState.Args[0].ToLower() != StringTable.ReadString(791) && AppState.Args[0].ToLower() != StringTable.ReadString(796) && AppState.Args[0].ToLower() != StringTable.ReadString(801))

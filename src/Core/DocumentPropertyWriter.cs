@@ -38,15 +38,15 @@ namespace Core
                 string targetPath = "";
                 string sourcePath = documents.Rows[index]["FilePath"].ToString();
                 string selectedPath = documents.Rows[index]["SelectedPath"].ToString();
-                if (BatchEditOfficeProperties.frmMain.Instance.cmbOutputDirText.Trim() == ("[Original Location]"))
+                if (BatchEditOfficeProperties.frmMain.Instance.cmbOutputDirText.Trim() == "[Original Location]")
                 {
                     string directory = System.IO.Path.GetDirectoryName(sourcePath);
                     targetPath = System.IO.Path.Combine(directory, System.IO.Path.GetFileNameWithoutExtension(sourcePath) + "_edited" + System.IO.Path.GetExtension(sourcePath));
                 }
-                else if (BatchEditOfficeProperties.frmMain.Instance.cmbOutputDirText.ToString().StartsWith("{Source}"))
+                else if (BatchEditOfficeProperties.frmMain.Instance.cmbOutputDirText.StartsWith("{Source}"))
                 {
-                    int prefixLength = ("{Source}").Length;
-                    string subFolder = BatchEditOfficeProperties.frmMain.Instance.cmbOutputDirText.ToString().Substring(prefixLength);
+                    int prefixLength = "{Source}".Length;
+                    string subFolder = BatchEditOfficeProperties.frmMain.Instance.cmbOutputDirText.Substring(prefixLength);
                     targetPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(sourcePath) + "\\" + subFolder, System.IO.Path.GetFileName(sourcePath));
                 }
                 else if (BatchEditOfficeProperties.frmMain.Instance.cmbOutputDirText.Trim() == "[Preserve Folder Structure]")

@@ -91,7 +91,7 @@ namespace Core
 
                 TextLinks.Args = args;
 
-                Boolean bStartGUI = CommandLineProcessor.ProcessArguments(args);
+                CommandLineProcessor.ProcessArguments(args);
 
                 if (CommandLineProcessor.IsBatchMode)
                 {
@@ -164,7 +164,7 @@ namespace Core
 
             for (Int32 i = 0; i < liRecentFiles.Length; i++)
             {
-                ToolStripItem tsi1 = frmMain.Instance.tsdbAddFile.DropDownItems.Add(liRecentFiles[i]);
+                frmMain.Instance.tsdbAddFile.DropDownItems.Add(liRecentFiles[i]);
             }
         }
 
@@ -174,7 +174,7 @@ namespace Core
 
             for (Int32 i = 0; i < liRecentFiles.Length; i++)
             {
-                ToolStripItem tsi1 = frmMain.Instance.tsdbAddFolder.DropDownItems.Add(liRecentFiles[i]);
+                frmMain.Instance.tsdbAddFolder.DropDownItems.Add(liRecentFiles[i]);
             }
 
         }
@@ -185,7 +185,7 @@ namespace Core
 
             for (Int32 i = 0; i < liRecentFiles.Length; i++)
             {
-                ToolStripItem tsi1 = frmMain.Instance.tsdbImportList.DropDownItems.Add(liRecentFiles[i]);
+                frmMain.Instance.tsdbImportList.DropDownItems.Add(liRecentFiles[i]);
             }
 
         }
@@ -212,7 +212,7 @@ namespace Core
                 if (i > 12)
                     break;
 
-                ToolStripItem tsi1 = frmMain.Instance.tsdbAddFile.DropDownItems.Add(liTreat[i]);
+                frmMain.Instance.tsdbAddFile.DropDownItems.Add(liTreat[i]);
 
                 sFilesRecent = sFilesRecent + liTreat[i] + StringTable.ReadString(21671);
             }
