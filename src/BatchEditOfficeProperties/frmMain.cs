@@ -36,7 +36,7 @@ namespace BatchEditOfficeProperties
             dt.Columns.Add("SelectedPath", typeof(string));
             dtcustom.Columns.Add("Name", typeof(string));
             dtcustom.Columns.Add("Value", typeof(string));
-            dtcustom.Columns.Add("Type", typeof(int)).DefaultValue = 4;
+            dtcustom.Columns.Add("Type", typeof(int)).DefaultValue = DocumentPropertyWriter.PropertyTypeString;
             dtcustom.Columns.Add("Delete", typeof(bool)).DefaultValue = false;
             dtcustom.Columns.Add("Default", typeof(bool)).DefaultValue = false;
             dgFiles.DataSource = dt;

@@ -129,7 +129,7 @@ namespace Core
                                         {
                                             Found = true;
                                             frmMain.Instance.dtcustom.Rows[y][StringTable.ReadString(660)] = CustomPropertyValue;
-                                            frmMain.Instance.dtcustom.Rows[y][StringTable.ReadString(683)] = CustomPropertyTyp.ToLower() == StringTable.ReadString(492) ? 2 : CustomPropertyTyp.ToLower() == StringTable.ReadString(483) ? 3 : CustomPropertyTyp.ToLower() == StringTable.ReadString(472) ? 5 : CustomPropertyTyp.ToLower() == StringTable.ReadString(465) ? 1 : CustomPropertyTyp.ToLower() == StringTable.ReadString(452) ? 4 : 4;
+                                            frmMain.Instance.dtcustom.Rows[y][StringTable.ReadString(683)] = CustomPropertyTyp.ToLower() == StringTable.ReadString(492) ? DocumentPropertyWriter.PropertyTypeBoolean : CustomPropertyTyp.ToLower() == StringTable.ReadString(483) ? DocumentPropertyWriter.PropertyTypeDate : CustomPropertyTyp.ToLower() == StringTable.ReadString(472) ? DocumentPropertyWriter.PropertyTypeFloat : CustomPropertyTyp.ToLower() == StringTable.ReadString(465) ? DocumentPropertyWriter.PropertyTypeNumber : CustomPropertyTyp.ToLower() == StringTable.ReadString(452) ? DocumentPropertyWriter.PropertyTypeString : DocumentPropertyWriter.PropertyTypeString;
                                             break;
                                         }
                                     }
@@ -143,7 +143,7 @@ namespace Core
                                     DataRow nr = frmMain.Instance.dtcustom.NewRow();
                                     nr[StringTable.ReadString(639)] = CustomPropertyName;
                                     nr[StringTable.ReadString(660)] = CustomPropertyValue;
-                                    nr[StringTable.ReadString(683)] = CustomPropertyTyp.ToLower() == StringTable.ReadString(492) ? 2 : CustomPropertyTyp.ToLower() == StringTable.ReadString(483) ? 3 : CustomPropertyTyp.ToLower() == StringTable.ReadString(472) ? 5 : CustomPropertyTyp.ToLower() == StringTable.ReadString(465) ? 1 : CustomPropertyTyp.ToLower() == StringTable.ReadString(452) ? 4 : 4;
+                                    nr[StringTable.ReadString(683)] = CustomPropertyTyp.ToLower() == StringTable.ReadString(492) ? DocumentPropertyWriter.PropertyTypeBoolean : CustomPropertyTyp.ToLower() == StringTable.ReadString(483) ? DocumentPropertyWriter.PropertyTypeDate : CustomPropertyTyp.ToLower() == StringTable.ReadString(472) ? DocumentPropertyWriter.PropertyTypeFloat : CustomPropertyTyp.ToLower() == StringTable.ReadString(465) ? DocumentPropertyWriter.PropertyTypeNumber : CustomPropertyTyp.ToLower() == StringTable.ReadString(452) ? DocumentPropertyWriter.PropertyTypeString : DocumentPropertyWriter.PropertyTypeString;
                                     frmMain.Instance.dtcustom.Rows.Add(nr);
                                 }
                             }

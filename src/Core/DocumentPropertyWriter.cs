@@ -2,11 +2,11 @@ namespace Core
 {
     class DocumentPropertyWriter
     {
-        private const int PropertyTypeNumber = 1;
-        private const int PropertyTypeBoolean = 2;
-        private const int PropertyTypeDate = 3;
-        private const int PropertyTypeString = 4;
-        private const int PropertyTypeFloat = 5;
+        internal const int PropertyTypeNumber = 1;
+        internal const int PropertyTypeBoolean = 2;
+        internal const int PropertyTypeDate = 3;
+        internal const int PropertyTypeString = 4;
+        internal const int PropertyTypeFloat = 5;
 
         public static bool SkipPrompts = false;
         public static bool HasErrors = false;
